@@ -662,6 +662,7 @@ namespace RenteMex
 
         private void FillCountries()
         {
+            _countries = new List<CountryTreeNode>();
             if (!Directory.Exists(AppDomain.CurrentDomain.BaseDirectory + "Countries"))
             {
                 return;
@@ -673,7 +674,6 @@ namespace RenteMex
             ResourceSet resources = Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentUICulture, true, true);
             _il = new ImageList();
             _il.ColorDepth = ColorDepth.Depth32Bit;
-            _countries = new List<CountryTreeNode>();
             _il.Images.Add((Bitmap)(resources.GetObject("Unknown")));
             _il.Images.Add((Bitmap)(resources.GetObject("avto")));
             for (int index = contextMenuStripNicon.Items.Count - 1; index >= 0; index--)
@@ -767,7 +767,7 @@ namespace RenteMex
 
                 CountryTreeNode node = new CountryTreeNode();
                 node.Path = file;
-                string newCode = file.Replace("VPN_", "").Replace("FREE_", "").Replace(_settings.Code + "_", "").Replace(AppDomain.CurrentDomain.BaseDirectory + "Countries\\", "").Replace(".ovpn", "").Trim();
+                string newCode = file.Replace("VPN_", "").Replace("FREE_", "").Replace(_settings.Code + "_", "").Replace(AppDomain.CurrentDomain.BaseDirectory + "Countries" + Path.DirectorySeparatorChar, "").Replace(".ovpn", "").Trim();
                 if (newCode.EndsWith("_udp"))
                 {
                     newCode = newCode.Replace("_udp", "");
