@@ -35,11 +35,19 @@ internal static class Harness
     // A MainForm loaded from settings.xml as MainForm_Load does, without the background init.
     public static MainForm Form()
     {
-        var form = new MainForm();
+        MainForm form = Track(new MainForm());
         Field<Settings>(form, "_settings").Load();
         Call(form, "LoadSettingsToControls");
         Call(form, "ChangeState", State.Disconnected);
         Call(form, "SetNIcon");
+        return form;
+    }
+
+    // The tray icon is not one of the form's components: it goes with the form here, on the test's
+    // thread, and not in a finalizer after the display has gone.
+    public static MainForm Track(MainForm form)
+    {
+        form.Disposed += (sender, e) => Field<NotifyIcon>(form, "_nicon").Dispose();
         return form;
     }
 

@@ -16,7 +16,7 @@ public class RenteMexJobTests
     public void Job2StartAsksTheApiServerForPromoAndCountries()
     {
         Prepare(s => s.Code = "");
-        using (var form = new MainForm())
+        using (MainForm form = Track(new MainForm()))
         {
             Assert.Empty(Dialogs(() =>
             {
