@@ -33,14 +33,15 @@ registry() {
 services() {
     registry 'Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"), Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run")'
     local cert=/usr/local/share/ca-certificates/rentemex-api-standin-$ADDRESS.crt
-    if [ ! -f "$cert" ]; then
+    local key=/etc/ssl/private/rentemex-api-standin-$ADDRESS.key
+    if [ ! -f "$cert" ] || [ ! -f "$key" ]; then
         openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj "/CN=$ADDRESS" -addext "subjectAltName=IP:$ADDRESS" \
-            -keyout "$ROOT/stubs/api/standin.key" -out "$cert" 2> /dev/null
+            -keyout "$key" -out "$cert" 2> /dev/null
         update-ca-certificates > /dev/null 2>&1
         cert-sync --quiet /etc/ssl/certs/ca-certificates.crt
     fi
     if ! (exec 3<> "/dev/tcp/$ADDRESS/443") 2> /dev/null; then
-        python3 "$ROOT/stubs/api/server.py" "$ADDRESS" "$cert" "$ROOT/stubs/api/standin.key" >> "$ROOT/stubs/api/server.log" 2>&1 &
+        python3 "$ROOT/stubs/api/server.py" "$ADDRESS" "$cert" "$key" >> "$ROOT/stubs/api/server.log" 2>&1 &
         for i in $(seq 50); do (exec 3<> "/dev/tcp/$ADDRESS/443") 2> /dev/null && break; sleep 0.2; done
     fi
     export PATH="$ROOT/stubs/path:$PATH"
@@ -60,8 +61,7 @@ test)
     cd "$ROOT/tests/$OUT"
     set +e
     gui mono "$ROOT/tests/$OUT/xunit.console.exe" Tests.dll -parallel none -noappdomain | tee "$ROOT/tests/result.txt"
-    status=${PIPESTATUS[0]}
-    exit $status ;;
+    exit ${PIPESTATUS[0]} ;;
 rentemex)
     [ -f "$ROOT/002_RenteMex/$OUT/RenteMex.exe" ] || build
     place "$ROOT/002_RenteMex/$OUT"
