@@ -22,7 +22,7 @@ place() {
     cp "$ROOT/stubs/Tor/$OUT/tor.exe" "$ROOT/stubs/Tor/torrc" "$1/Tor/"
     cp "$ROOT/stubs/Tap/$OUT/tap-windows-9.21.2.exe" "$1/Tap/tap-windows-9.21.2.exe"
     cp "$ROOT/stubs/Tap/$OUT/tap-windows-9.21.2.exe" "$1/Tap/tap-windows-9.9.2_3.exe"
-    cp "$ROOT/001_InstallTap/$OUT/libwinstub.so" "$1/"
+    [ "$1" -ef "$ROOT/001_InstallTap/$OUT" ] || cp "$ROOT/001_InstallTap/$OUT/libwinstub.so" "$1/"
 }
 
 registry() {

@@ -121,15 +121,20 @@ public class RenteMexJobTests
     [Fact]
     public void Job8PromoShowsInThePromoBox()
     {
-        Prepare();
-        using (var form = Form())
+        Prepare(s => s.Code = "");
+        using (MainForm form = Track(new MainForm()))
         {
-            SetField(form, "_promo", Call(form, "GetPromo"));
-            Call(form, "HasTime");
-            Call(form, "SetPage", 0);
+            form.Show();
+            Assert.True(WaitFor(() => Field<Timer>(form, "timerLicense").Enabled));
             PromoBox box = Field<PromoBox>(form, "promoBox1");
             Assert.Equal(50, box.Height);
             Assert.Contains(box.Controls.Cast<Control>(), c => c.Text == "Скидка 20%");
+            int height = form.Height;
+            WaitFor(() => false, 500); // the window settles before the user's click
+            Call(form, "SetPage", 2);
+            Assert.False(WaitFor(() => box.Height != 0, 500));
+            Call(form, "SetPage", 0);
+            Assert.Equal(new[] { 50, height }, new[] { box.Height, form.Height });
         }
     }
 

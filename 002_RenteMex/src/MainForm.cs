@@ -230,15 +230,16 @@ namespace RenteMex
                 break;
             }
 
-            if (promoBox1.Height != 0 && !show)
+            if (promoBox1.Height > 1 && !show)
             {
-                MinimumSize = new Size(MinimumSize.Width, MinimumSize.Height - promoBox1.Height);
-                Height -= promoBox1.Height;
+                int height = promoBox1.Height;
                 promoBox1.Height = 0;
+                MinimumSize = new Size(MinimumSize.Width, MinimumSize.Height - height);
+                Height -= height;
             }
             if (!show) return;
             promoBox1.SetPromo(_promo);
-            if (promoBox1.Height != 0) return;
+            if (promoBox1.Height > 1) return;
             promoBox1.Height = 50;
             MinimumSize = new Size(MinimumSize.Width, MinimumSize.Height + promoBox1.Height);
         }
