@@ -29,19 +29,26 @@ registry() {
     csharp -e "foreach (var key in new[] { $1 }) key.Close();" > /dev/null
 }
 
-# The registry keys Windows always has, a certificate for $ADDRESS that Mono trusts, and the API stand-in.
-services() {
-    registry 'Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"), Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run")'
-    local cert=/usr/local/share/ca-certificates/rentemex-api-standin-$ADDRESS.crt
-    local key=/etc/ssl/private/rentemex-api-standin-$ADDRESS.key
+# A certificate for the name $1 (subjectAltName $2) that Mono trusts, in $cert and $key.
+certificate() {
+    cert=/usr/local/share/ca-certificates/rentemex-api-standin-$1.crt
+    key=/etc/ssl/private/rentemex-api-standin-$1.key
     if [ ! -f "$cert" ] || [ ! -f "$key" ]; then
-        openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj "/CN=$ADDRESS" -addext "subjectAltName=IP:$ADDRESS" \
+        openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj "/CN=$1" -addext "subjectAltName=$2" \
             -keyout "$key" -out "$cert" 2> /dev/null
         update-ca-certificates > /dev/null 2>&1
         cert-sync --quiet /etc/ssl/certs/ca-certificates.crt
     fi
+}
+
+# The registry keys Windows always has, certificates for servers.example and $ADDRESS, and the API stand-in.
+services() {
+    registry 'Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"), Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run")'
+    certificate servers.example DNS:servers.example
+    local servers="$cert $key"
+    certificate "$ADDRESS" "IP:$ADDRESS"
     if ! (exec 3<> "/dev/tcp/$ADDRESS/443") 2> /dev/null; then
-        python3 "$ROOT/stubs/api/server.py" "$ADDRESS" "$cert" "$key" >> "$ROOT/stubs/api/server.log" 2>&1 &
+        python3 "$ROOT/stubs/api/server.py" "$ADDRESS" "$cert" "$key" $servers >> "$ROOT/stubs/api/server.log" 2>&1 &
         for i in $(seq 50); do (exec 3<> "/dev/tcp/$ADDRESS/443") 2> /dev/null && break; sleep 0.2; done
     fi
     export PATH="$ROOT/stubs/path:$PATH"

@@ -26,6 +26,11 @@ public class RenteMexJobTests
             Assert.Equal("Скидка 20%", Field<Promo>(form, "_promo").Header);
             Assert.Equal(new[] { "Germany", "USA, Miami", "USA, New York" }, Field<List<string>>(form, "_allCountries"));
             Assert.Equal(State.NotActivated, Field<State>(form, "_state"));
+            // A server that answers after one that failed leaves no error for DoInit.
+            SetField(form, "serverList", new List<string> { "127.0.0.9", "127.0.0.1" });
+            SetField(form, "_currentServerIndex", 0);
+            Call(form, "GetAllCountries");
+            Assert.Equal("", Field<string>(form, "_errorMessage"));
         }
     }
 

@@ -27,7 +27,8 @@ public class RenteMexRuleTests
         Prepare(s => s.Code = "", configs: false);
         using (var form = Form())
         {
-            SetField(form, "serverList", new List<string> { "127.0.0.9" });
+            // One server refuses the connection, the other's certificate is not for its name.
+            SetField(form, "serverList", new List<string> { "127.0.0.9", "localhost" });
             Field<TextBox>(form, "textBoxActivationCode").Text = "ABCD1234";
             Assert.False((bool)Call(form, "IsLicenseActive", false));
             Assert.Equal("127.0.0.1", Field<List<string>>(form, "serverList")[0]);

@@ -43,7 +43,7 @@ namespace InstallTap
                 // goes ahead.
                 try
                 {
-                    var key = Registry.CurrentUser.OpenSubKey(regPath + "\\AppCompatFlags", true);
+                    var key = Registry.CurrentUser.CreateSubKey(regPath + "\\AppCompatFlags");
                     // The Layers key may not exist yet for this user.
                     var subKey = key.OpenSubKey("Layers", true) ?? key.CreateSubKey("Layers");
                     subKey.SetValue(AppDomain.CurrentDomain.BaseDirectory + "VPN Monster.exe", "~ RUNASADMIN"); // Runs VPN monster as Admin 

@@ -164,6 +164,7 @@ namespace RenteMex
                 _allCountries = new List<string>();
                 try
                 {
+                    _errorMessage = "";
                     string allServers = apiUrl + OpenSslAes.Encrypt(_ukey) + "&method=" + OpenSslAes.Encrypt("get") + "&type=" + OpenSslAes.Encrypt("servers");
                     Console.WriteLine(DateTime.Now.ToString("h:mm:ss tt") + "URL:" + allServers);
                     using (Stream stream = client.OpenRead(allServers))
@@ -808,7 +809,7 @@ namespace RenteMex
             catch (WebException stringException)
             {
                 Console.WriteLine(DateTime.Now.ToString("h:mm:ss tt") + stringException);
-                if (stringException.InnerException != null)
+                if (stringException.InnerException is SocketException)
                 {
                     return ((SocketException)stringException.InnerException).ErrorCode.ToString();
                 }
@@ -844,7 +845,7 @@ namespace RenteMex
                 }
             }
             
-            if (!string.IsNullOrEmpty(_settings.ServerIp))
+            if (!string.IsNullOrEmpty(_settings.ServerIp) && !serverList.Contains(_settings.ServerIp))
             {
                 serverList.Insert(0, _settings.ServerIp);
             }
@@ -991,14 +992,19 @@ namespace RenteMex
         {
             Random rand = new Random();
             _selected =
-                _countries.Where(q => q.UDP == _settings.UDP && q.Text != _autoselect).ToList()[
-                    rand.Next(0, _countries.Where(q => q.UDP == _settings.UDP && q.Text != _autoselect).ToList().Count)];
+                _countries.Where(q => q.UDP == _settings.UDP && q.Text != _autoselect).ElementAtOrDefault(
+                    rand.Next(0, _countries.Where(q => q.UDP == _settings.UDP && q.Text != _autoselect).ToList().Count));
         }
 
         private void Connect()
         {
-            if (_selected.Text == _autoselect)
+            if (_selected != null && _selected.Text == _autoselect)
                 RandomSelect();
+            if (_selected == null)
+            {
+                MessageBox.Show(Resources.MainForm_buttonConnect_Click_Выберите_страну_для_подключения);
+                return;
+            }
             _nicon.BalloonTipText = "";
             _settings.LastCountry = _selected.Text;
             _settings.Save();
@@ -1068,6 +1074,10 @@ namespace RenteMex
                 sender.Shutdown(SocketShutdown.Both);
                 sender.Close();
             }
+            else
+            {
+                sender.Close();
+            }
             //Create socks5 proxy to Tor on 127.0.0.1:9054
             // Proxy now listens on the local port and routes it through tor using SOCKS5
             var proxy = new SocksWebProxy(new com.LandonKey.SocksWebProxy.Proxy.ProxyConfig(
@@ -1086,7 +1096,7 @@ namespace RenteMex
             client.CachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
             //Set proxy.
             client.Proxy = proxy;
-            string result = client.DownloadString("http://servers.example");
+            string result = client.DownloadString("https://servers.example");
 
             proc.Kill();
             try
@@ -1215,9 +1225,9 @@ namespace RenteMex
                 if (!vpn.HasExited)
                 {
                     vpn.Kill();
-                    vpn.Close();
-                    vpn.Dispose();
                 }
+                vpn.Close();
+                vpn.Dispose();
             }
         }
 
@@ -1298,9 +1308,14 @@ namespace RenteMex
                     key.SetValue("VPN Monster", Application.ExecutablePath.ToString());
                     key.Close();
                 }
+                else
+                {
+                    key.Close();
+                }
             }
             else
             {
+                key.Close();
                 key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 key.DeleteValue("VPN Monster", false);
                 key.Close();
@@ -1310,6 +1325,7 @@ namespace RenteMex
         private void ChangeState(State state)
         {
             _state = state;
+            Icon icon = _nicon.Icon;
             switch (_state)
             {
                 case State.NotActivated:
@@ -1355,6 +1371,8 @@ namespace RenteMex
                     }
                     break;
             }
+            if (icon != null && icon != _nicon.Icon)
+                icon.Dispose();
         }
         
         private void buttonSendCode_Click(object sender, EventArgs e)

@@ -1,7 +1,7 @@
 // Stand-in for the com.LandonKey.SocksWebProxy library, which no registry here serves: a small
 // working replacement with only the members RenteMex calls. It listens for HTTP proxy requests on
 // the HTTP address and port and carries each one through a SOCKS5 server (RFC 1928, CONNECT by
-// host name, no authentication).
+// host name, no authentication), answering 502 where that server cannot connect.
 using System;
 using System.IO;
 using System.Net;
@@ -81,7 +81,15 @@ namespace com.LandonKey.SocksWebProxy
                 {
                     socks.Connect(_config.SocksAddress, _config.SocksPort);
                     NetworkStream remote = socks.GetStream();
-                    Handshake(remote, target.Host, target.Port);
+                    try
+                    {
+                        Handshake(remote, target.Host, target.Port);
+                    }
+                    catch (IOException)
+                    {
+                        Write(local, "HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\n\r\n");
+                        return;
+                    }
                     if (tunnel)
                     {
                         Write(local, "HTTP/1.1 200 Connection established\r\n\r\n");

@@ -1,14 +1,14 @@
 #!/usr/bin/env python3
 """Stand-in for RenteMex's API server (api2.php), on this machine only.
 
-HTTPS on port 443 of ADDRESS with the certificate given, and plain HTTP on port 80 for the
-server list that RunTor fetches through Tor. Query values arrive as OpenSslAes.Encrypt made
-them and are decoded here. It answers promo, servers, version and zip from data.json and the
-.ovpn templates in configs/, and refuses every licence code.
+HTTPS on port 443 of ADDRESS with the certificate given, and with the second one for the server
+list that RunTor fetches through Tor from https://servers.example. Query values arrive as
+OpenSslAes.Encrypt made them and are decoded here. It answers promo, servers, version and zip from
+data.json and the .ovpn templates in configs/, and refuses every licence code.
 
-usage: server.py ADDRESS CERT KEY
+usage: server.py ADDRESS CERT KEY SERVERS_CERT SERVERS_KEY
 """
-import base64, io, json, os, ssl, sys, threading, zipfile
+import base64, io, json, os, ssl, sys, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit, parse_qs
 from cryptography.hazmat.primitives import padding
@@ -97,7 +97,16 @@ class Handler(BaseHTTPRequestHandler):
 https = ThreadingHTTPServer((ADDRESS, 443), Handler)
 context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
 context.load_cert_chain(sys.argv[2], sys.argv[3])
+servers = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+servers.load_cert_chain(sys.argv[4], sys.argv[5])
+
+
+def choose(connection, server_name, _):
+    if server_name == 'servers.example':
+        connection.context = servers
+
+
+context.sni_callback = choose
 https.socket = context.wrap_socket(https.socket, server_side=True)
-threading.Thread(target=ThreadingHTTPServer((ADDRESS, 80), Handler).serve_forever, daemon=True).start()
-print('API stand-in on https://%s:443 and http://%s:80' % (ADDRESS, ADDRESS), flush=True)
+print('API stand-in on https://%s:443' % ADDRESS, flush=True)
 https.serve_forever()
