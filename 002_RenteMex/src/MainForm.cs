@@ -1072,12 +1072,8 @@ namespace RenteMex
             if (!status.Contains("250"))
             {
                 sender.Shutdown(SocketShutdown.Both);
-                sender.Close();
             }
-            else
-            {
-                sender.Close();
-            }
+            sender.Close();
             //Create socks5 proxy to Tor on 127.0.0.1:9054
             // Proxy now listens on the local port and routes it through tor using SOCKS5
             var proxy = new SocksWebProxy(new com.LandonKey.SocksWebProxy.Proxy.ProxyConfig(
