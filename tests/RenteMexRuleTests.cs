@@ -7,7 +7,7 @@ using RenteMex;
 using Xunit;
 using static Harness;
 
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths that those tasks rest on.
 public class RenteMexRuleTests
 {
     [Fact]

@@ -9,11 +9,11 @@ using RenteMex;
 using Xunit;
 using static Harness;
 
-// One test for each job of RenteMex (jobs 2 to 11), each through a real MainForm.
-public class RenteMexJobTests
+// One test for each task of RenteMex, each through a real MainForm.
+public class RenteMexTests
 {
     [Fact]
-    public void Job2StartAsksTheApiServerForPromoAndCountries()
+    public void StartAsksTheApiServerForPromoAndCountries()
     {
         Prepare(s => s.Code = "");
         using (MainForm form = Track(new MainForm()))
@@ -35,7 +35,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job3ActivationOfARefusedCodeShowsLicenceNotFound()
+    public void ActivationOfARefusedCodeShowsLicenceNotFound()
     {
         Prepare(s => s.Code = "", configs: false);
         using (var form = Form())
@@ -53,7 +53,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job4CountryListComesFromTheConfigFiles()
+    public void CountryListComesFromTheConfigFiles()
     {
         Prepare();
         using (var form = Form())
@@ -67,7 +67,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job5ConnectsThroughOpenVpnAndDisconnects()
+    public void ConnectsThroughOpenVpnAndDisconnects()
     {
         Prepare(s => s.Hide = false);
         using (var form = Form())
@@ -86,7 +86,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job6SettingsAreSavedWithAutorunAndIpv6Setting()
+    public void SettingsAreSavedWithAutorunAndIpv6Setting()
     {
         Prepare();
         string log = Dir + "../../../../stubs/stand-ins.log";
@@ -109,7 +109,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job7RefreshDownloadsAndUnpacksTheConfigs()
+    public void RefreshDownloadsAndUnpacksTheConfigs()
     {
         Prepare(configs: false);
         using (var form = Form())
@@ -124,7 +124,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job8PromoShowsInThePromoBox()
+    public void PromoShowsInThePromoBox()
     {
         Prepare(s => s.Code = "");
         using (MainForm form = Track(new MainForm()))
@@ -144,7 +144,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job9ServerFallbackTakesTheServerFromTor()
+    public void ServerFallbackTakesTheServerFromTor()
     {
         Prepare(s => s.ServerIp = "");
         using (var form = Form())
@@ -159,7 +159,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job10LicenceTimeShowsDaysAndHoursLeft()
+    public void LicenceTimeShowsDaysAndHoursLeft()
     {
         Prepare();
         using (var form = Form())
@@ -171,7 +171,7 @@ public class RenteMexJobTests
     }
 
     [Fact]
-    public void Job11MenusTrayAndAboutDialog()
+    public void MenusTrayAndAboutDialog()
     {
         Prepare();
         using (var form = Form())

@@ -3,7 +3,7 @@ using System.IO;
 using Microsoft.Win32;
 using Xunit;
 
-public class Job1InstallTapTests
+public class InstallTapTests
 {
     private const string Version = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion";
     private const string Layers = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers";
