@@ -906,15 +906,13 @@ namespace RenteMex
                 {
                     if ((_settings.BlockIpv6Leak != null) && (_settings.BlockIpv6Leak == true))
                     {
-                        string arguments;
-                        arguments = @"/c reg add HKLM\SYSTEM\CurrentControlSet\Services\Tcpip6\Parameters /v DisabledComponents /t REG_DWORD /d 0x000000FF /f";
+                        string arguments = @"/c reg add HKLM\SYSTEM\CurrentControlSet\Services\Tcpip6\Parameters /v DisabledComponents /t REG_DWORD /d 0x000000FF /f";
                         Process.Start("cmd.exe", arguments);
                     }
                     else
                         if ((_settings.BlockIpv6Leak != null) && (_settings.BlockIpv6Leak == false))
                         {
-                            string arguments;
-                            arguments = @"/c reg add HKLM\SYSTEM\CurrentControlSet\Services\Tcpip6\Parameters /v DisabledComponents /t REG_DWORD /d 0 /f";
+                            string arguments = @"/c reg add HKLM\SYSTEM\CurrentControlSet\Services\Tcpip6\Parameters /v DisabledComponents /t REG_DWORD /d 0 /f";
                             Process.Start("cmd.exe", arguments);
                         }
                     MessageBox.Show(Resources.MainForm_ReadSettings_Для_применение_настроек_включения_отключения_IPv6_необходимо_перезагрузить_компьютер);
@@ -1058,7 +1056,7 @@ namespace RenteMex
             sender.Connect(ipEnd);
 
             //Authenticate
-            string password = ("TOR_CONTROL_PASSWORD");
+            string password = "TOR_CONTROL_PASSWORD";
             sender.Send(Encoding.ASCII.GetBytes(
             "AUTHENTICATE \"" + password + "\"" + Environment.NewLine));
             byte[] buffer = new byte[1024];
@@ -1123,7 +1121,7 @@ namespace RenteMex
                 IPAddress.TryParse(_settings.DNS, out dnsIp);
                 if (dnsIp != null)
                 {
-                    dns = string.Format("--dhcp-option DNS {0} ", dnsIp.ToString());
+                    dns = string.Format("--dhcp-option DNS {0} ", dnsIp);
                 }
             }
             vpn.StartInfo.Arguments = string.Format("{1}--config \"{0}\" ", _selected.Path, dns);
@@ -1149,8 +1147,7 @@ namespace RenteMex
                 vpn.Start();
                 while (_state != State.Disconnected)
                 {
-                    string s = string.Empty;
-                    s = vpn.StandardOutput.ReadLine();
+                    string s = vpn.StandardOutput.ReadLine();
                     if (!string.IsNullOrEmpty(s))
                         Console.WriteLine(DateTime.Now.ToString("h:mm:ss tt") + Resources.MainForm_RunVpn_OpenVPN__ + s);
                     if (_kill)
@@ -1301,7 +1298,7 @@ namespace RenteMex
                 {
                     key.Close();
                     key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                    key.SetValue("VPN Monster", Application.ExecutablePath.ToString());
+                    key.SetValue("VPN Monster", Application.ExecutablePath);
                     key.Close();
                 }
                 else
@@ -1422,8 +1419,7 @@ namespace RenteMex
                 apiUrl + OpenSslAes.Encrypt(_ukey) +
                 "&method=" + OpenSslAes.Encrypt("user") +
                 "&code=" + OpenSslAes.Encrypt(code) + "&version=" + OpenSslAes.Encrypt("1.50.8");
-            string response = GetResponse(user);
-            return response;
+            return GetResponse(user);
         }
 
         private void RequestFiles()

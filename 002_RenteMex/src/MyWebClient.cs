@@ -10,8 +10,7 @@ namespace RenteMex
         protected override WebRequest GetWebRequest(Uri address)
         {
             ServicePointManager.ServerCertificateValidationCallback = delegate(object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
-            var request = (HttpWebRequest) base.GetWebRequest(address);
-            return request;
+            return base.GetWebRequest(address);
         }
     }
 }

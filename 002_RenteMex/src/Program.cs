@@ -36,7 +36,7 @@ namespace RenteMex
             string msg = args.ExceptionObject.ToString();
             VLog.Log(msg);
 
-            MessageBox.Show(args.ExceptionObject.ToString());
+            MessageBox.Show(msg);
         }
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs args)
@@ -44,7 +44,7 @@ namespace RenteMex
             string msg = args.Exception.ToString();
             VLog.Log(msg);
 
-            MessageBox.Show(args.Exception.ToString());
+            MessageBox.Show(msg);
         }
     }
 }
