@@ -428,7 +428,7 @@ namespace RenteMex
                         {
                             parentItem = contextMenuStripNicon.Items[countryName] as ToolStripMenuItem;
                         }
-                        Object unk_d = resources.GetObject(countryName.Replace(" ", "_") + "_disabled");
+                        Object disabledFlag = resources.GetObject(countryName.Replace(" ", "_") + "_disabled");
                         if (parent == null)
                         {
                             parent = new CountryTreeNode()
@@ -439,7 +439,7 @@ namespace RenteMex
                             };
                             
 
-                            if (unk_d == null)
+                            if (disabledFlag == null)
                             {
                                 parent.ImageIndex = 0;
                                 parent.SelectedImageIndex = 0;
@@ -448,7 +448,7 @@ namespace RenteMex
                             {
                                 parent.ImageIndex = _il.Images.Count;
                                 parent.SelectedImageIndex = _il.Images.Count;
-                                _il.Images.Add((Image)(unk_d));
+                                _il.Images.Add((Image)(disabledFlag));
                             }
                             parent.ForeColor = Color.Gray;
                             treeViewCountries.Nodes.Add(parent);
@@ -485,14 +485,14 @@ namespace RenteMex
                             }
                             else
                             {
-                                if (unk_d == null)
+                                if (disabledFlag == null)
                                 {
                                     index = 0;
                                 }
                                 else
                                 {
                                     index = _il.Images.Count;
-                                    _il.Images.Add((Image)(unk_d));
+                                    _il.Images.Add((Image)(disabledFlag));
                                     indexes.Add(parent.Name, index);
                                 }
                             }
@@ -530,39 +530,39 @@ namespace RenteMex
                     {
                         if (!treeViewCountries.Nodes.ContainsKey(country))
                         {
-                            CountryTreeNode contryNode = new CountryTreeNode()
+                            CountryTreeNode countryNode = new CountryTreeNode()
                             {
                                 Name = country,
                                 Text = country,
                                 Disabled = true
                             };
-                            Object unk = resources.GetObject(country.Replace(" ", "_"));
-                            if (unk == null)
+                            Object flag = resources.GetObject(country.Replace(" ", "_"));
+                            if (flag == null)
                             {
-                                contryNode.ImageIndex = 0;
-                                contryNode.SelectedImageIndex = 0;
+                                countryNode.ImageIndex = 0;
+                                countryNode.SelectedImageIndex = 0;
                             }
                             else
                             {
-                                contryNode.ImageIndex = _il.Images.Count;
-                                contryNode.SelectedImageIndex = _il.Images.Count;
-                                _il.Images.Add((Image)(unk));
+                                countryNode.ImageIndex = _il.Images.Count;
+                                countryNode.SelectedImageIndex = _il.Images.Count;
+                                _il.Images.Add((Image)(flag));
                             }
                             
-                            ToolStripMenuItem toolStripMenuItem1 = new ToolStripMenuItem()
+                            ToolStripMenuItem countryItem = new ToolStripMenuItem()
                             {
                                 Name = totalNode,
                                 Text = totalNode,
-                                ImageIndex = contryNode.ImageIndex,
+                                ImageIndex = countryNode.ImageIndex,
                                 ImageScaling = ToolStripItemImageScaling.None,
                                 Size = new Size(26,26),
-                                Tag = contryNode
+                                Tag = countryNode
                             };
-                            toolStripMenuItem1.Click += ContextCountryClick;
-                            toolStripMenuItem1.ForeColor = Color.Gray;
-                            contextMenuStripNicon.Items.Insert(0, toolStripMenuItem1);
-                            contryNode.ForeColor = Color.Gray;
-                            treeViewCountries.Nodes.Add(contryNode);
+                            countryItem.Click += ContextCountryClick;
+                            countryItem.ForeColor = Color.Gray;
+                            contextMenuStripNicon.Items.Insert(0, countryItem);
+                            countryNode.ForeColor = Color.Gray;
+                            treeViewCountries.Nodes.Add(countryNode);
                         }
                     }
                 }
@@ -686,7 +686,7 @@ namespace RenteMex
             _countries.Add(new CountryTreeNode() {Text = _autoselect, Name = _autoselect, ImageIndex = 1, SelectedImageIndex = 1 });
             _countries.Add(new CountryTreeNode() { Text = _autoselect, Name = _autoselect, ImageIndex = 1, SelectedImageIndex = 1, UDP = true});
 
-            int index2 = 2;
+            int imageIndex = 2;
             foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "Countries"))
             {
                 if (!file.EndsWith(".ovpn") || !file.Contains(_settings.Code))
@@ -698,17 +698,17 @@ namespace RenteMex
                     if ((_settings.EncryptDnsQueries.HasValue) && (!_settings.EncryptDnsQueries.Value))
                     {
                         List<String> lines = new List<String>(File.ReadAllLines(file));
-                        int index3 = lines.FindIndex(line => line.Trim() == "ignore-unknown-option block-outside-dns");
-                        int index4 = lines.FindIndex(line => line.Trim() == "block-outside-dns");
-                        if (index3 != -1)
+                        int ignoreOptionLine = lines.FindIndex(line => line.Trim() == "ignore-unknown-option block-outside-dns");
+                        int blockDnsLine = lines.FindIndex(line => line.Trim() == "block-outside-dns");
+                        if (ignoreOptionLine != -1)
                         {
-                            lines[index3] = "#ignore-unknown-option block-outside-dns";
+                            lines[ignoreOptionLine] = "#ignore-unknown-option block-outside-dns";
                         }
-                        if (index4 != -1)
+                        if (blockDnsLine != -1)
                         {
-                            lines[index4] = "#block-outside-dns";
+                            lines[blockDnsLine] = "#block-outside-dns";
                         }
-                        if (index3 != -1 || index4 != -1)
+                        if (ignoreOptionLine != -1 || blockDnsLine != -1)
                         {
                             System.IO.File.WriteAllLines(file, lines.ToArray());
                         }
@@ -716,17 +716,17 @@ namespace RenteMex
                     else if ((_settings.EncryptDnsQueries.HasValue) && (_settings.EncryptDnsQueries.Value))
                     {
                         List<String> lines = new List<String>(File.ReadAllLines(file));
-                        int index3 = lines.FindIndex(line => line.Trim() == "#ignore-unknown-option block-outside-dns");
-                        int index4 = lines.FindIndex(line => line.Trim() == "#block-outside-dns");
-                        if (index3 != -1)
+                        int ignoreOptionLine = lines.FindIndex(line => line.Trim() == "#ignore-unknown-option block-outside-dns");
+                        int blockDnsLine = lines.FindIndex(line => line.Trim() == "#block-outside-dns");
+                        if (ignoreOptionLine != -1)
                         {
-                            lines[index3] = "ignore-unknown-option block-outside-dns";
+                            lines[ignoreOptionLine] = "ignore-unknown-option block-outside-dns";
                         }
-                        if (index4 != -1)
+                        if (blockDnsLine != -1)
                         {
-                            lines[index4] = "block-outside-dns";
+                            lines[blockDnsLine] = "block-outside-dns";
                         }
-                        if (index3 != -1 || index4 != -1)
+                        if (ignoreOptionLine != -1 || blockDnsLine != -1)
                         {
                             System.IO.File.WriteAllLines(file, lines.ToArray());
                         }
@@ -736,12 +736,12 @@ namespace RenteMex
                     if ((_settings.HideUseVpn.HasValue) && (!_settings.HideUseVpn.Value))
                     {
                         List<String> lines = new List<String>(File.ReadAllLines(file));
-                        int index3 = lines.FindIndex(line => line.Trim() == "mssfix 0");
-                        if (index3 != -1)
+                        int mssfixLine = lines.FindIndex(line => line.Trim() == "mssfix 0");
+                        if (mssfixLine != -1)
                         {
-                            lines[index3] = "#mssfix 0";
+                            lines[mssfixLine] = "#mssfix 0";
                         }
-                        if (index3 != -1)
+                        if (mssfixLine != -1)
                         {
                             System.IO.File.WriteAllLines(file, lines.ToArray());
                         }
@@ -749,12 +749,12 @@ namespace RenteMex
                     else if ((_settings.HideUseVpn.HasValue) && (_settings.HideUseVpn.Value))
                     {
                         List<String> lines = new List<String>(File.ReadAllLines(file));
-                        int index3 = lines.FindIndex(line => line.Trim() == "#mssfix 0");
-                        if (index3 != -1)
+                        int mssfixLine = lines.FindIndex(line => line.Trim() == "#mssfix 0");
+                        if (mssfixLine != -1)
                         {
-                            lines[index3] = "mssfix 0";
+                            lines[mssfixLine] = "mssfix 0";
                         }
-                        if (index3 != -1)
+                        if (mssfixLine != -1)
                         {
                             System.IO.File.WriteAllLines(file, lines.ToArray());
                         }
@@ -779,18 +779,18 @@ namespace RenteMex
                 node.Name = node.Text;
                 if (newCode.Contains('#'))
                     newCode = newCode.Split('#')[0];
-                var cantry = resources.GetObject(newCode);
-                if (cantry == null)
+                var flag = resources.GetObject(newCode);
+                if (flag == null)
                 {
                     node.ImageIndex = 0;
                     node.SelectedImageIndex = 0;
                 }
                 else
                 {
-                    node.ImageIndex = index2;
-                    node.SelectedImageIndex = index2;
-                    _il.Images.Add((Bitmap)(cantry));
-                    index2++;
+                    node.ImageIndex = imageIndex;
+                    node.SelectedImageIndex = imageIndex;
+                    _il.Images.Add((Bitmap)(flag));
+                    imageIndex++;
                 }
                 _countries.Add(node);
             }
@@ -1568,7 +1568,7 @@ namespace RenteMex
                 Height += progressBar1.Height;
             }
             Timer t = new Timer();
-            t.Tick += Timer_Tick1;
+            t.Tick += ActivationTimer_Tick;
             t.Interval = 100;
             Thread thread = new Thread(runActivation);
             thread.Start();
@@ -1597,7 +1597,7 @@ namespace RenteMex
             isActivating = false;
         }
 
-        private void Timer_Tick1(object sender, EventArgs e)
+        private void ActivationTimer_Tick(object sender, EventArgs e)
         {
             if (isActivating)
                 return;
